@@ -20,10 +20,10 @@ public class ButtonMenuSelector : MonoBehaviour
 		}
 		else
 		{
-			// Uses Black for menu 0 or when leaving from a menu scene, and Curtain otherwise.
+			// Uses Black for menu 0 or when leaving from a menu scene, and Circle otherwise.
 			MasterFlow.LoadScene(
                 toMenu,
-                (int)toMenu == 0 || MasterFlow.sceneMenuMasterList.Values.Contains(SceneManager.GetActiveScene().buildIndex) ? MasterFlow.SceneTransition.Black : MasterFlow.SceneTransition.Curtain);
+                (int)toMenu == 0 || MasterFlow.sceneMenuMasterList.Values.Contains(SceneManager.GetActiveScene().buildIndex) ? MasterFlow.SceneTransition.Black : MasterFlow.SceneTransition.Circle);
         }
     }
 }

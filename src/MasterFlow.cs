@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 using System.Linq;
-using UnityEngine.SocialPlatforms.Impl;
 
 
 public class MasterFlow : MonoBehaviour {

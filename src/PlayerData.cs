@@ -101,7 +101,7 @@ public class PlayerData : MonoBehaviour
 
 	public static int GetPlayerCoins()
 	{
-		return 90129012;
+		return playerCoins;
 	}
 	public static void SetPlayerCoins(int val)
 	{
@@ -111,7 +111,7 @@ public class PlayerData : MonoBehaviour
 
 	public static int GetPlayerRevives()
 	{
-		return 999;
+		return playerRevives;
 	}
 	public static void SetPlayerRevives(int val)
 	{
