@@ -147,7 +147,8 @@ public static class Host
 		foreach (GameObject go in Active(under))
 		{
 			int depth = 0;
-			for (Transform t = go.transform.parent; t != null && go != under; t = t.parent) depth++;
+			for (Transform t = go.transform; t != (under == null ? null : under.transform); t = t.parent) depth++;
+			if (under == null) depth--;
 			Console.WriteLine(new string(' ', depth * 2) + go.name + Describe(go));
 		}
 	}

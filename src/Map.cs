@@ -72,9 +72,9 @@ public class Map : MonoBehaviour
         // The Key of a sorted-to-nested pair is the level group.
         int maxLevelGroup = MasterFlow.levelSortedToNested[maxLevel].Key;
 
-        // The flag marks the first level of the group after the player's furthest group. A
-        // negative group is treated as group 0.
-        int sortedFlagPosition = MasterFlow.levelNestedToSorted[Mathf.Max(0, maxLevelGroup) + 1][0];
+        // The flag marks the first level of the group after the player's furthest group, or of the
+        // last group once that is the furthest. A negative group is treated as group 0.
+        int sortedFlagPosition = MasterFlow.levelNestedToSorted[Mathf.Min(Mathf.Max(0, maxLevelGroup) + 1, MasterFlow.levelNestedToSorted.Count - 1)][0];
 
         Vector2 pos = levelAnchor.levels[sortedFlagPosition].pointA.anchoredPosition;
         // Converts from levelAnchor space to slider space: add half the anchor height, then
