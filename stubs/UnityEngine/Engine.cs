@@ -222,7 +222,7 @@ namespace UnityEngine
 
 		public static void SetMouse(Vector3 screenPosition, bool held)
 		{
-			mousePosition = screenPosition;
+			mousePosition = new Vector3(screenPosition.x, screenPosition.y, 0);
 			mouseDown = held && !mouseHeld;
 			mouseUp = !held && mouseHeld;
 			mouseHeld = held;
