@@ -248,7 +248,7 @@ namespace UnityEngine
 		public static string version = "1.0";
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Desktop }
 
 	public static class SystemInfo
 	{
