@@ -203,12 +203,10 @@ public static class Scenes
 		map.playedBig = new Sprite("playedBig");
 		map.playedSmall = new Sprite("playedSmall");
 		map.background = Ui("Background", root.transform).AddComponent<RawImage>();
-		map.slider = Ui("Slider", root.transform).transform as RectTransform;
-		map.slider.sizeDelta = new Vector2(540, 2200);
-		GameObject content = Ui("MapContent", root.transform);
-		map.mapContent = content.transform as RectTransform;
-		map.mapContent.sizeDelta = new Vector2(540, 2200);
-		map.mapSpritesAnchor = Ui("MapSprites", content.transform).transform as RectTransform;
+		map.slider = Area("Slider", root.transform, 2200);
+		map.mapContent = Area("MapContent", root.transform, 2200);
+		Transform content = map.mapContent;
+		map.mapSpritesAnchor = Ui("MapSprites", content).transform as RectTransform;
 		map.mapSpriteImageTemplate = Picture("MapSpriteTemplate", root.transform, null, 0, 0);
 		map.mapSprites = new List<Map.MapSpriteGroup>
 		{
@@ -216,9 +214,8 @@ public static class Scenes
 			new Map.MapSpriteGroup { sprites = new List<Sprite> { new Sprite("desertA"), new Sprite("desertB") } }
 		};
 
-		GameObject anchor = Ui("LevelAnchor", content.transform);
+		GameObject anchor = Area("LevelAnchor", content, 2200).gameObject;
 		map.levelAnchor = anchor.AddComponent<LineRendererBezier>();
-		((RectTransform)anchor.transform).sizeDelta = new Vector2(540, 2200);
 		List<Transform> buttons = new List<Transform>();
 		for (int i = 0; i < levelCount; i++)
 		{
@@ -232,8 +229,8 @@ public static class Scenes
 		Transform handles = Ui("Handles", anchor.transform).transform;
 		map.levelAnchor.levels = buttons.Select((b, i) => new LineRendererBezier.LevelButton(b, buttons[Mathf.Min(i + 1, levelCount - 1)], Ui("CtrlA" + (i + 1), handles, 0, -250 + i * 100 + 33).transform, Ui("CtrlB" + (i + 1), handles, 0, -250 + i * 100 + 66).transform)).ToList();
 		handles.gameObject.SetActive(false);
-		map.flag = Picture("Flag", content.transform, new Sprite("flag"), 0, 0);
-		map.playerPosition = Picture("Player", content.transform, new Sprite("player"), 0, 0);
+		map.flag = Picture("Flag", content, new Sprite("flag"), 0, 0);
+		map.playerPosition = Picture("Player", content, new Sprite("player"), 0, 0);
 
 		Button down = Press("Recentre", root.transform, 220, -420, map.GoToLocation);
 		map.downButton = down.gameObject;
@@ -267,28 +264,26 @@ public static class Scenes
 		GameObject root = Ui("Store", null);
 		Store store = root.AddComponent<Store>();
 		store.background = Ui("Background", root.transform).AddComponent<RawImage>();
-		store.slider = Ui("StoreSlider", root.transform).transform as RectTransform;
-		store.slider.sizeDelta = new Vector2(540, 1200);
-		GameObject content = Ui("StoreContent", root.transform);
-		store.content = content.transform as RectTransform;
-		store.content.sizeDelta = new Vector2(540, 1200);
+		store.slider = Area("StoreSlider", root.transform, 1200);
+		store.content = Area("StoreContent", root.transform, 1200);
+		Transform content = store.content;
 
-		RectTransform carouselSlider = Ui("CarouselSlider", content.transform).transform as RectTransform;
-		GameObject carousel = Ui("CarouselContent", content.transform);
+		RectTransform carouselSlider = Ui("CarouselSlider", content).transform as RectTransform;
+		GameObject carousel = Ui("CarouselContent", content);
 		StoreCharacters shop = Ui("Characters", carousel.transform).AddComponent<StoreCharacters>();
 		shop.slider = carouselSlider;
 		shop.contentRectTransform = carousel.transform as RectTransform;
 		shop.characterManifest = characters;
 		shop.incognitoPrefab = incognito;
-		shop.arrowLeft = Press("ArrowLeft", content.transform, -220, 0, shop.ClickLeft).GetComponent<Image>();
-		shop.arrowRight = Press("ArrowRight", content.transform, 220, 0, shop.ClickRight).GetComponent<Image>();
-		shop.priceText = Label("Price", content.transform, string.Empty, 0, -200);
+		shop.arrowLeft = Press("ArrowLeft", content, -220, 0, shop.ClickLeft).GetComponent<Image>();
+		shop.arrowRight = Press("ArrowRight", content, 220, 0, shop.ClickRight).GetComponent<Image>();
+		shop.priceText = Label("Price", content, string.Empty, 0, -200);
 		shop.currencyImage = Picture("CurrencyIcon", shop.priceText.transform, new Sprite("coin"), 40, 0);
-		shop.nameText = Label("Name", content.transform, string.Empty, 0, 200);
-		Press("Select", content.transform, 0, -260, shop.SelectCharacter);
-		GameObject back = Ui("BackToLevel", content.transform, 0, -400);
+		shop.nameText = Label("Name", content, string.Empty, 0, 200);
+		Press("Select", content, 0, -260, shop.SelectCharacter);
+		GameObject back = Ui("BackToLevel", content, 0, -400);
 		Wire(back, back.AddComponent<ButtonBackToLevel>().OnClick);
-		ButtonCharacterSelector starter = Ui("StarterCharacter", content.transform, 0, -460).AddComponent<ButtonCharacterSelector>();
+		ButtonCharacterSelector starter = Ui("StarterCharacter", content, 0, -460).AddComponent<ButtonCharacterSelector>();
 		starter.id = characterNames[0];
 		starter.characterManifest = characters;
 		starter.titleText = Label("StarterTitle", starter.transform, "Amazon", 0, 0);
@@ -411,6 +406,14 @@ public static class Scenes
 		go.transform.SetParent(parent);
 		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
+	}
+
+	/// <summary>A scrolling area as wide as the screen.</summary>
+	static RectTransform Area(string name, Transform parent, float height)
+	{
+		RectTransform area = (RectTransform)Ui(name, parent).transform;
+		area.sizeDelta = new Vector2(540, height);
+		return area;
 	}
 
 	static Camera MainCamera(string name, float size)

@@ -11,13 +11,7 @@ namespace UnityEngine
 
 		public static Camera main
 		{
-			get { return Engine.Roots.SelectMany(r => All(r)).Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
-		}
-
-		static IEnumerable<GameObject> All(GameObject g)
-		{
-			yield return g;
-			foreach (Transform child in g.transform) foreach (GameObject d in All(child.gameObject)) yield return d;
+			get { return Engine.live.Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
 		}
 
 		// An orthographic camera: orthographicSize is half the screen's height in world units.

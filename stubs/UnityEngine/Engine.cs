@@ -15,9 +15,9 @@ namespace UnityEngine
 		static int pendingScene = -1;
 		static bool building;
 		static bool makingAssets;
-		static List<GameObject> live = new List<GameObject>();
+		internal static List<GameObject> live = new List<GameObject>();
 		static List<Object> toDestroy = new List<Object>();
-		static List<KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>> invokes = new List<KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>>();
+		static List<(float time, MonoBehaviour target, string method)> invokes = new List<(float, MonoBehaviour, string)>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 
 		/// <summary>Adds a scene to the build settings; build creates its objects and wires their fields.</summary>
@@ -50,10 +50,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in behaviours.Where(b => !b.started && Runs(b))) { b.started = true; b.Call("Start"); }
 			foreach (MonoBehaviour b in behaviours.Where(b => b.started && Runs(b))) b.Call("Update");
 
-			foreach (var invoke in invokes.Where(i => i.Key <= Time.time).ToList())
+			foreach (var invoke in invokes.Where(i => i.time <= Time.time).ToList())
 			{
 				invokes.Remove(invoke);
-				if (!invoke.Value.Key.destroyed) invoke.Value.Key.Call(invoke.Value.Value);
+				if (!invoke.target.destroyed) invoke.target.Call(invoke.method);
 			}
 			foreach (Coroutine c in coroutines.Where(c => !c.endOfFrame && c.resumeTime <= Time.time).ToList()) Step(c);
 			foreach (Animator a in Running<Animator>()) a.Step(Time.deltaTime);
@@ -172,7 +172,7 @@ namespace UnityEngine
 
 		internal static void Invoke(MonoBehaviour b, string methodName, float time)
 		{
-			invokes.Add(new KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>(time, new KeyValuePair<MonoBehaviour, string>(b, methodName)));
+			invokes.Add((time, b, methodName));
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, System.Collections.IEnumerator routine)
