@@ -295,7 +295,7 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v[0] == type ? v.Substring(2) : null;
 		}
 
-		public static void Save() { System.IO.File.WriteAllText(path, System.Text.Json.JsonSerializer.Serialize(Values)); }
+		static void Save() { System.IO.File.WriteAllText(path, System.Text.Json.JsonSerializer.Serialize(Values)); }
 		public static void SetInt(string key, int value) { Set(key, "i:" + value); }
 		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
