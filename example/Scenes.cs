@@ -392,21 +392,15 @@ public static class Scenes
 
 	static AudioClip Clip(string name, float seconds) { return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false); }
 
-	static GameObject Node(string name, Transform parent, float x = 0, float y = 0)
+	static GameObject Node(string name, Transform parent, float x = 0, float y = 0, params System.Type[] types)
 	{
-		GameObject go = new GameObject(name);
+		GameObject go = new GameObject(name, types);
 		go.transform.SetParent(parent);
 		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
 	}
 
-	static GameObject Ui(string name, Transform parent, float x = 0, float y = 0)
-	{
-		GameObject go = new GameObject(name, typeof(RectTransform));
-		go.transform.SetParent(parent);
-		go.transform.localPosition = new Vector3(x, y, 0);
-		return go;
-	}
+	static GameObject Ui(string name, Transform parent, float x = 0, float y = 0) { return Node(name, parent, x, y, typeof(RectTransform)); }
 
 	/// <summary>A scrolling area as wide as the screen.</summary>
 	static RectTransform Area(string name, Transform parent, float height)
