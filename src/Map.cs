@@ -282,11 +282,12 @@ public class Map : MonoBehaviour
                 img.gameObject.name = "mapSprite_" + i;
                 idx++;
 
-                // idx counts every sprite placed so far. The art group moves on when idx / 4
-                // (integer division) reaches the checkpoint size, and both indexes wrap.
+                // idx counts the sprites placed in the current art group. The group moves on when
+                // idx / 4 (integer division) reaches the checkpoint size, and both indexes wrap.
                 if (idx / 4 >= levelManifest.levelsPerCheckpointPerWorld[checkpointIndex % levelManifest.levelsPerCheckpointPerWorld.Count])
                 {
                     checkpointIndex++;
+                    idx = 0;
                 }
             }
 

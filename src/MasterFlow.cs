@@ -143,11 +143,10 @@ public class MasterFlow : MonoBehaviour {
             DontDestroyOnLoad(this.gameObject);
         } else {
             Destroy(this.gameObject);
+            // A duplicate leaves the statics, the audio pool and the scene to the first instance.
+            return;
         }
 
-        // This runs even on a duplicate instance that was just marked for destruction. Destroy is
-        // deferred to the end of the frame, so the rest of Awake still runs on that instance and
-        // rewrites the static lists.
         PlayerData.LoadData();
         
         characterMasterList = new Dictionary<string, GameObject> ();

@@ -60,8 +60,8 @@ public class SFXWinScreen : MonoBehaviour
 		blackB.transform.localScale = Vector3.Lerp(blackB.transform.localScale, new Vector3(2.0f, 3.0f, 3.0f), Time.deltaTime * 1);
 		blackA.transform.rotation = Quaternion.Slerp(blackA.transform.rotation, Quaternion.Euler(0, 0, -35), Time.deltaTime * 1.5f);
 		blackB.transform.rotation = blackA.transform.rotation;
-		// Uses anyKey, not anyKeyDown, so a key still held when the scene starts leaves at once.
-		if (Input.anyKey)
+		// A new key press leaves, so a key still held from the level does not skip the screen.
+		if (Input.anyKeyDown)
 		{
 			MasterFlow.LoadScene(MasterFlow.MenuScene.Map, MasterFlow.SceneTransition.Hardcut);
 		}

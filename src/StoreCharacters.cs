@@ -167,7 +167,7 @@ public class StoreCharacters : MonoBehaviour
         float END = 0.45f;
         float END_SCALE = 0.4f;
         float val = 1 - DistanceToXCenter(pixelPos);
-        if (val < END) val = Mathf.Lerp(0, END_SCALE, val); else val = Mathf.Lerp(END_SCALE, 1, (val - END) / (1 - END));
+        if (val < END) val = Mathf.Lerp(0, END_SCALE, val / END); else val = Mathf.Lerp(END_SCALE, 1, (val - END) / (1 - END));
 
         // Values above 0.85 snap to full size, which also makes them count as in focus.
         val = val > 0.85f ? 1 : val;

@@ -17,6 +17,10 @@ public class MenuTests
 		Assert.Equal(shown, Play.Scene);
 		Assert.NotNull(MasterFlow.instance);
 		Assert.Single(Host.Active(), g => g.name == "MasterFlow");
+		// Opening scene 0 again leaves the first MasterFlow and its sounds as they were.
+		Play.Do("scene Boot", "wait 0.5");
+		Assert.Single(Host.Active(), g => g.name == "MasterFlow");
+		Assert.Equal(15, MasterFlow.audioSources.Count);
 	}
 
 	[Fact]
@@ -203,7 +207,11 @@ public class MenuTests
 	public void WinScreenCheersAndAKeyGoesToTheMap()
 	{
 		Play.Launch();
-		Play.Do("scene Win");
+		// A key still held from the level does not skip the screen.
+		Input.SetKey(true);
+		Play.Do("wait 0.1", "scene Win", "wait 0.5");
+		Input.SetKey(false);
+		Assert.Equal("Win", Play.Scene);
 		Assert.Equal(AvatarCharacter.CharacterState.Won, Play.Avatar);
 		Vector3 piece = Play.Find("Confetti1").transform.position;
 		Play.Do("wait 6");

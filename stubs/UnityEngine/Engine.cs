@@ -60,8 +60,7 @@ namespace UnityEngine
 			foreach (AudioSource s in Running<AudioSource>()) s.Step(Time.deltaTime);
 			foreach (Coroutine c in coroutines.Where(c => c.endOfFrame).ToList()) Step(c);
 
-			foreach (Object o in toDestroy.ToList()) DestroyNow(o);
-			toDestroy.Clear();
+			DestroyPending();
 			Input.EndFrame();
 		}
 
@@ -88,6 +87,8 @@ namespace UnityEngine
 			building = true;
 			try { scenes[activeScene].Value(); } finally { building = false; }
 			foreach (GameObject go in live.Skip(first).ToList()) AwakeTree(go);
+			// As in Unity, what the scene's Awake calls destroy is gone before any Start or Update.
+			DestroyPending();
 		}
 
 		// Wakes the scripts of a live hierarchy that is active and not woken yet.
@@ -147,6 +148,12 @@ namespace UnityEngine
 		}
 
 		internal static void Destroy(Object obj) { if (obj != null) toDestroy.Add(obj); }
+
+		static void DestroyPending()
+		{
+			foreach (Object o in toDestroy.ToList()) DestroyNow(o);
+			toDestroy.Clear();
+		}
 
 		static void DestroyNow(Object obj)
 		{
