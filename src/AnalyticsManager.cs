@@ -196,9 +196,9 @@ public class AnalyticsManager : MonoBehaviour
 
         int mileStone;
         if (PlayerData.HasKey("appOpenedSumMileStone"))
-            mileStone = (int)PlayerData.GetInt("appOpenedSumMileStone");
+            mileStone = PlayerData.GetInt("appOpenedSumMileStone");
         else
-            mileStone = (int)mileStones[0];
+            mileStone = mileStones[0];
 
         int appOpenSum = PlayerData.GetOpenedAppSum();
         // If the sum has passed several thresholds, only the bracket it falls in is reported.
@@ -250,9 +250,9 @@ public class AnalyticsManager : MonoBehaviour
 
         int mileStone;
         if (PlayerData.HasKey("maxLevelMileStone"))
-            mileStone = (int)PlayerData.GetInt("maxLevelMileStone");
+            mileStone = PlayerData.GetInt("maxLevelMileStone");
         else
-            mileStone = (int)mileStones[0];
+            mileStone = mileStones[0];
 
         int maxLevel = PlayerData.GetMaxLevel();
         // Onboarding counts as complete once level 6 is reached. The saved flag keeps it to a
@@ -331,9 +331,9 @@ public class AnalyticsManager : MonoBehaviour
 
         int mileStone;
         if (PlayerData.HasKey("timePlayedMileStone"))
-            mileStone = (int)PlayerData.GetInt("timePlayedMileStone");
+            mileStone = PlayerData.GetInt("timePlayedMileStone");
         else
-            mileStone = (int)mileStones[0];
+            mileStone = mileStones[0];
 
         float totalSeconds = PlayerData.GetTotalSecondsPlayed();
         // The value is floored, so a partial minute never reaches a threshold early.

@@ -90,7 +90,7 @@ public class InputManager: MonoBehaviour
         }
 
 
-        Vector2 currentMousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 currentMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // This is pointer speed in world units per second. Divided by 20 it becomes the drawing
         // sound volume, which is smoothed toward its target.
         float deltaMUL = (currentMousePos - lastMousePos).magnitude / Time.deltaTime;

@@ -29,7 +29,7 @@ public class LevelManager : MonoBehaviour
         instance = this;
         activeGeometry = geometry;
 
-        GameObject a = Instantiate(MasterFlow.selectedAvatarCharacter) as GameObject;
+        GameObject a = Instantiate(MasterFlow.selectedAvatarCharacter);
         a.transform.parent = avatarAnchor;
         a.transform.localScale = Vector3.one;
         a.transform.localPosition = Vector3.zero;

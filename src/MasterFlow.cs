@@ -588,7 +588,7 @@ public class MasterFlow : MonoBehaviour {
 		// Takes the file name without its extension from the build path, e.g.
 		// "Assets/Scenes/Map.unity" → "Map". An unknown index yields an empty path and an empty
 		// name.
-		return ((((((SceneUtility.GetScenePathByBuildIndex(index)).ToString().Split('/').ToList().LastOrDefault()).Split ('.').ToList())).FirstOrDefault()));
+		return SceneUtility.GetScenePathByBuildIndex(index).Split('/').LastOrDefault().Split('.').FirstOrDefault();
 	}
 
 	public static int GetSceneIndexByName(string name) {

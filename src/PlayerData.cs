@@ -177,8 +177,7 @@ public class PlayerData : MonoBehaviour
 	/// </summary>
 	public static int GainCoins(int level)
 	{
-		float g = (25) * Mathf.FloorToInt(1 + ((level + 1) * (level)) * 0.25f);
-		return ((int)g);
+		return 25 * Mathf.FloorToInt(1 + (level + 1) * level * 0.25f);
 	}
 	/// <summary>
 	/// 25 * floor(1 + (level*(level+2)+1)*0.33). Level 0 gives 25 and level 3 gives 25 *
@@ -186,8 +185,7 @@ public class PlayerData : MonoBehaviour
 	/// </summary>
 	public static int PayCoins(int level)
 	{
-		float g = (25) * Mathf.FloorToInt(1 + (((level + 2) * (level)) + 1) * 0.33f);
-		return ((int)g);
+		return 25 * Mathf.FloorToInt(1 + ((level + 2) * level + 1) * 0.33f);
 	}
 
 	/// <summary>

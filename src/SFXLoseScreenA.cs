@@ -12,7 +12,7 @@ public class SFXLoseScreenA : MonoBehaviour
 	private void Awake()
 	{
         avatarPrefab = MasterFlow.selectedAvatarCharacter;
-        GameObject a = Instantiate(avatarPrefab) as GameObject;
+        GameObject a = Instantiate(avatarPrefab);
 		a.transform.parent = avatarAnchor;
 		a.transform.localScale = Vector3.one;
 		a.transform.localPosition = Vector3.zero;
@@ -21,7 +21,7 @@ public class SFXLoseScreenA : MonoBehaviour
 	void Start ()
 	{
 		// Picks Dying or Drawning with equal odds.
-		AvatarCharacter.CharacterState state = (AvatarCharacter.CharacterState)(Random.Range(0, 2) == 0 ? AvatarCharacter.CharacterState.Dying : AvatarCharacter.CharacterState.Drawning);
+		AvatarCharacter.CharacterState state = Random.Range(0, 2) == 0 ? AvatarCharacter.CharacterState.Dying : AvatarCharacter.CharacterState.Drawning;
 		AvatarCharacter.SetStateImediately(state);
 	}
 	

@@ -17,7 +17,7 @@ public class SFXWinScreen : MonoBehaviour
 	private void Awake()
 	{
         avatarPrefab = MasterFlow.selectedAvatarCharacter;
-        GameObject a = Instantiate(avatarPrefab) as GameObject;
+        GameObject a = Instantiate(avatarPrefab);
 		a.transform.parent = avatarAnchor;
 		a.transform.localScale = Vector3.one;
 		a.transform.localPosition = Vector3.zero;
