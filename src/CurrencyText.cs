@@ -8,14 +8,14 @@ public class CurrencyText : MonoBehaviour
 	public float deltaPerCharacter_icon10;
 	Text text;
 	RectTransform currencyIcon;
-	Vector2 a;
-	Vector2 b;
+	Vector2 textPosition;
+	Vector2 iconPosition;
     	void Start ()
 	{
 		text = GetComponent<Text>();
 		currencyIcon = transform.GetChild(0).GetComponent<RectTransform>();
-		a = text.rectTransform.anchoredPosition;
-		b = currencyIcon.anchoredPosition;
+		textPosition = text.rectTransform.anchoredPosition;
+		iconPosition = currencyIcon.anchoredPosition;
 		Reposition();
 	}
 
@@ -24,18 +24,18 @@ public class CurrencyText : MonoBehaviour
 	/// </summary>
 	void Reposition()
 	{
-		int g = text.text.ToCharArray().Length;
-		text.rectTransform.anchoredPosition = new Vector2(a.x - g * deltaPerCharacter_self, a.y);
-		currencyIcon.anchoredPosition = new Vector2(b.x + GetRatio(g * 1), b.y);
+		int characterCount = text.text.Length;
+		text.rectTransform.anchoredPosition = new Vector2(textPosition.x - characterCount * deltaPerCharacter_self, textPosition.y);
+		currencyIcon.anchoredPosition = new Vector2(iconPosition.x + GetIconOffset(characterCount), iconPosition.y);
 	}
 
-	float GetRatio(float f)
+	float GetIconOffset(float characterCount)
 	{
 		// The icon offset is linear in character count, with 1 character giving icon1 and 10
-		// giving icon10. For example, icon1 = 10 and icon10 = 40 give c ≈ 6.67 and i ≈ 3.33.
-		float c = ((deltaPerCharacter_icon10/10) - (deltaPerCharacter_icon1/1)) / (-9.0f/10) ;
-		float i = deltaPerCharacter_icon1 - c;
-		float r = (f * i) + c;
-		return r;
+		// giving icon10. For example, icon1 = 10 and icon10 = 40 give intercept ≈ 6.67 and slope ≈
+		// 3.33.
+		float intercept = ((deltaPerCharacter_icon10/10) - (deltaPerCharacter_icon1/1)) / (-9.0f/10) ;
+		float slope = deltaPerCharacter_icon1 - intercept;
+		return (characterCount * slope) + intercept;
 	}
 }

@@ -29,9 +29,9 @@ public class LevelManager : MonoBehaviour
         instance = this;
         activeGeometry = geometry;
 
-        GameObject a = Instantiate(MasterFlow.selectedAvatarCharacter);
-        a.transform.parent = avatarAnchor;
-        a.transform.localScale = Vector3.one;
-        a.transform.localPosition = Vector3.zero;
+        GameObject avatar = Instantiate(MasterFlow.selectedAvatarCharacter);
+        avatar.transform.parent = avatarAnchor;
+        avatar.transform.localScale = Vector3.one;
+        avatar.transform.localPosition = Vector3.zero;
     }
 }

@@ -33,15 +33,15 @@ public class SFXConfettiWinScreen : MonoBehaviour
 		transform.eulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0.0f, 360.0f));
         // A random delay of up to 5 s before moving staggers the pieces.
         Invoke("Unfreeze", Random.Range(0.0f, 5.0f));
-        // Red is a. Either blue (c == 0) or green is 1 - a, and the remaining channel is random.
-        int c = Random.Range(0, 2);
-        float a = Random.Range(0.0f, 1.0f);
-        float b = c == 0 ? 1-a : Random.Range(0.0f, 1.0f);
-        float d = c == 0 ? Random.Range(0.0f, 1.0f) : 1 - a;
-        GetComponent<SpriteRenderer>().color = new Color(a, d, b);
+        // Either blue (pick == 0) or green is 1 - red, and the remaining channel is random.
+        int pick = Random.Range(0, 2);
+        float red = Random.Range(0.0f, 1.0f);
+        float blue = pick == 0 ? 1-red : Random.Range(0.0f, 1.0f);
+        float green = pick == 0 ? Random.Range(0.0f, 1.0f) : 1 - red;
+        GetComponent<SpriteRenderer>().color = new Color(red, green, blue);
         // About 1 piece in 15 is drawn on the foreground layer.
-        c = Random.Range(0, 15);
-        GetComponent<SpriteRenderer>().sortingLayerName = c == 0 ? "foreground" : "background";
+        pick = Random.Range(0, 15);
+        GetComponent<SpriteRenderer>().sortingLayerName = pick == 0 ? "foreground" : "background";
         transform.localScale = Vector3.one * Random.Range(0.3f, 0.7f);
 	}
 

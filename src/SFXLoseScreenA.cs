@@ -12,10 +12,10 @@ public class SFXLoseScreenA : MonoBehaviour
 	private void Awake()
 	{
         avatarPrefab = MasterFlow.selectedAvatarCharacter;
-        GameObject a = Instantiate(avatarPrefab);
-		a.transform.parent = avatarAnchor;
-		a.transform.localScale = Vector3.one;
-		a.transform.localPosition = Vector3.zero;
+        GameObject avatar = Instantiate(avatarPrefab);
+		avatar.transform.parent = avatarAnchor;
+		avatar.transform.localScale = Vector3.one;
+		avatar.transform.localPosition = Vector3.zero;
 	}
 	// Use this for initialization
 	void Start ()

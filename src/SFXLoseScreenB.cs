@@ -9,12 +9,12 @@ public class SFXLoseScreenB : MonoBehaviour
 	private void Awake()
 	{
         avatarPrefab = MasterFlow.selectedAvatarCharacter;
-        GameObject a = Instantiate(avatarPrefab);
-		a.transform.parent = avatarAnchor;
-		a.transform.localScale = Vector3.one;
-		a.transform.localPosition = Vector3.zero;
+        GameObject avatar = Instantiate(avatarPrefab);
+		avatar.transform.parent = avatarAnchor;
+		avatar.transform.localScale = Vector3.one;
+		avatar.transform.localPosition = Vector3.zero;
 		// Resetting the local rotation leaves only the anchor's random tilt of −10° to −25°.
-		a.transform.localEulerAngles = Vector3.zero;
+		avatar.transform.localEulerAngles = Vector3.zero;
 		// Spin direction is random. The start height is between 0 and −2.
 		rotationSign = Random.Range(0, 2) == 0 ? -1 : 1;
 		avatarAnchor.eulerAngles = new Vector3(0.0f, 0.0f, Random.Range(-10.0f, -25.0f));
