@@ -10,20 +10,19 @@ public class ButtonMenuSelector : MonoBehaviour
 
 	public void ToMenu()
 	{
-		// precheck is true only when the last loaded scene is neither a menu nor a post-level
-		// scene.
-		bool precheck = (!MasterFlow.sceneMenuMasterList.Values.Contains(MasterFlow.lastLoadedScene))
+		// The last loaded scene counts as a level when it is neither a menu nor a post-level scene.
+		bool lastSceneIsLevel = (!MasterFlow.sceneMenuMasterList.Values.Contains(MasterFlow.lastLoadedScene))
 			&& (!MasterFlow.scenePostLevelMasterList.Values.Contains(MasterFlow.lastLoadedScene));
 		if (exit)
 		{
-			MasterFlow.LoadScene(MasterFlow.lastLoadedScene, precheck, MasterFlow.SceneTransition.Black);
+			MasterFlow.LoadScene(MasterFlow.lastLoadedScene, lastSceneIsLevel, MasterFlow.SceneTransition.Black);
 		}
 		else
 		{
-			// Uses Black for menu 0 or when leaving from a menu scene, and Circle otherwise.
+			// Uses Black for the store or when leaving from a menu scene, and Circle otherwise.
 			MasterFlow.LoadScene(
                 toMenu,
-                (int)toMenu == 0 || MasterFlow.sceneMenuMasterList.Values.Contains(SceneManager.GetActiveScene().buildIndex) ? MasterFlow.SceneTransition.Black : MasterFlow.SceneTransition.Circle);
+                toMenu == MasterFlow.MenuScene.Store || MasterFlow.sceneMenuMasterList.Values.Contains(SceneManager.GetActiveScene().buildIndex) ? MasterFlow.SceneTransition.Black : MasterFlow.SceneTransition.Circle);
         }
     }
 }

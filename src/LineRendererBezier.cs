@@ -57,19 +57,19 @@ public class LineRendererBezier : MonoBehaviour
     /// </summary>
     static Vector2 GetBezierPoint(float t, Vector2 pA, Vector2 pB, Vector2 cA, Vector2 cB)
     {
-        return new Vector2(QuadraticBezierX(t, pA.x, cA.x, cB.x, pB.x), QuadraticBezierY(t, pA.y, (pB.y - pA.y) * 0.33f + pA.y, (pB.y - pA.y) * 0.66f + pA.y, pB.y));
+        return new Vector2(CubicBezierX(t, pA.x, cA.x, cB.x, pB.x), CubicBezierY(t, pA.y, (pB.y - pA.y) * 0.33f + pA.y, (pB.y - pA.y) * 0.66f + pA.y, pB.y));
     }
 
     /// <summary>
     /// Cubic Bernstein form: x0(1-t)^3 + 3x1·t(1-t)^2 + 3x2·t^2(1-t) + x3·t^3. At t = 0 it gives x0
     /// and at t = 1 it gives x3.
     /// </summary>
-    static float QuadraticBezierX(float t, float x0, float x1, float x2, float x3)
+    static float CubicBezierX(float t, float x0, float x1, float x2, float x3)
     {
         return x0 * Mathf.Pow((1 - t), 3) + x1 * 3 * t * Mathf.Pow((1 - t), 2) + x2 * 3 * Mathf.Pow(t, 2) * (1 - t) + x3 * Mathf.Pow(t, 3);
     }
 
-    static float QuadraticBezierY(float t, float y0, float y1, float y2, float y3)
+    static float CubicBezierY(float t, float y0, float y1, float y2, float y3)
     {
         return y0 * Mathf.Pow((1 - t), 3) + y1 * 3 * t * Mathf.Pow((1 - t), 2) + y2 * 3 * Mathf.Pow(t, 2) * (1 - t) + y3 * Mathf.Pow(t, 3);
     }
@@ -100,5 +100,4 @@ public class LineRendererBezier : MonoBehaviour
         generateMap = false;
     }
 
-    LineRenderer lrd;
 }

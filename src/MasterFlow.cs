@@ -328,9 +328,9 @@ public class MasterFlow : MonoBehaviour {
 			currentLevel = level;
 			// Level is clamped only for the nested lookup, while the build index below wraps with
 			// modulo. A level past the end maps to the last group/stage but a wrapped scene.
-			KeyValuePair<int, int> tempPair = levelSortedToNested [Mathf.Min (level, levelSortedToNested.Count - 1)];
-			currentLevelGroup = tempPair.Key;
-			currentLevelStage = tempPair.Value;
+			KeyValuePair<int, int> groupAndStage = levelSortedToNested [Mathf.Min (level, levelSortedToNested.Count - 1)];
+			currentLevelGroup = groupAndStage.Key;
+			currentLevelStage = groupAndStage.Value;
 			sceneToBeLoaded = levelBuildIndexes_Sorted [level % levelBuildIndexes_Sorted.Count];
 		}
 		sceneToBeLoadedIslevel = true;
