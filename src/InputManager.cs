@@ -45,12 +45,12 @@ public class InputManager: MonoBehaviour
 
         if (!string.IsNullOrEmpty(playerTip))
         {
-            MasterFlow.instance.tipHUD.transform.gameObject.SetActive(true);
+            MasterFlow.instance.tipHUD.gameObject.SetActive(true);
             MasterFlow.instance.tipHUD.text = "TIP:\n" + playerTip;
         }
         else
         {
-            MasterFlow.instance.tipHUD.transform.gameObject.SetActive(false);
+            MasterFlow.instance.tipHUD.gameObject.SetActive(false);
         }
     }
 
@@ -63,7 +63,7 @@ public class InputManager: MonoBehaviour
         if (winFailTimer > (AvatarCharacter.instance.IsDead() ? 2f : 1.5f) && !willLoadNewScene)
         {
             willLoadNewScene = true;
-            InputManager.EndLevel();
+            EndLevel();
         }
 
         if (Ball.GetReachedEndRatio() >= 1 && !AvatarCharacter.instance.IsDead())
@@ -93,10 +93,10 @@ public class InputManager: MonoBehaviour
         Vector2 currentMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // This is pointer speed in world units per second. Divided by 20 it becomes the drawing
         // sound volume, which is smoothed toward its target.
-        float deltaMUL = (currentMousePos - lastMousePos).magnitude / Time.deltaTime;
+        float pointerSpeed = (currentMousePos - lastMousePos).magnitude / Time.deltaTime;
         lastMousePos = currentMousePos;
         MasterFlow.drawingSFX.volume = Mathf.Lerp(MasterFlow.drawingSFX.volume
-            , Input.GetMouseButton(0) && !freeze ? deltaMUL/20 : 0, Time.deltaTime * 20);
+            , Input.GetMouseButton(0) && !freeze ? pointerSpeed/20 : 0, Time.deltaTime * 20);
 
         // After a successful catch, input is ignored and the stroke only fades out.
         if (freeze)
@@ -140,12 +140,9 @@ public class InputManager: MonoBehaviour
             trigger = triggerGO.GetComponent<PolygonCollider2D>();
             Vector3[] points = new Vector3[line.positionCount];
             line.GetPositions(points);
-            List<Vector3> trianglePoints = points.ToList();
-            List<Vector2> trianglePoints2 = new List<Vector2>();
-            trianglePoints.ForEach(x => trianglePoints2.Add(x));
             // The collider uses the points before the clamping below, so the catch area follows
             // the raw stroke. Only the drawn line is pulled into the zone.
-            trigger.points = trianglePoints2.ToArray();
+            trigger.points = points.Select(x => (Vector2)x).ToArray();
 
             // For three control points, points are clamped to a box. X runs between controlPoints
             // 0 and 1, and y runs over the vertices3 range.

@@ -229,7 +229,6 @@ public class Map : MonoBehaviour
             levelLabels = new List<Text>();
             levelButtons = new List<Button>();
 
-            int index = 0;
             foreach (LineRendererBezier.LevelButton lvl in levelAnchor.levels)
             {
                 Transform rect = lvl.pointA;
@@ -249,9 +248,6 @@ public class Map : MonoBehaviour
                 // The red colour and placeholder text stay only until Start restyles the level.
                 txt.text = "hello world";
                 levelLabels.Add(txt);
-
-
-                index++;
             }
 
             Debug.Log("MAP SUCESSFULLY PREPARED");

@@ -279,14 +279,12 @@ public class PlayerData : MonoBehaviour
 		}
 		else
 		{
-			List<string> l = new List<string>();
-			l.Add(MasterFlow.instance.characters.prefabs[0].gameObject.name);
-			l.Add(MasterFlow.instance.characters.prefabs[1].gameObject.name);
-			characters = l;
+			characters = new List<string>();
+			characters.Add(MasterFlow.instance.characters.prefabs[0].gameObject.name);
+			characters.Add(MasterFlow.instance.characters.prefabs[1].gameObject.name);
 			// This string has no trailing "_", unlike AllCharactersAddName. Both forms split to
 			// the same list.
-			string name = (MasterFlow.instance.characters.prefabs[0].gameObject.name) + "_" + (MasterFlow.instance.characters.prefabs[1].gameObject.name);
-			SetString("characters", name);
+			SetString("characters", characters[0] + "_" + characters[1]);
 		}
 		if (HasKey("character"))
 		{

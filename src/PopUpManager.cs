@@ -58,8 +58,7 @@ public class PopUpManager : MonoBehaviour
         instance.popUpAnchor.SetActive(true);
         instance.medalPanel.gameObject.SetActive(true);
         MasterFlow.PlayAudioClip(MasterFlow.instance.selectC);
-        string toPass = medals + "_4";
-        instance.medalPanel.SetTrigger(toPass);
+        instance.medalPanel.SetTrigger(medals + "_4");
     }
 
     public void CloseMedalPanel()
@@ -69,7 +68,7 @@ public class PopUpManager : MonoBehaviour
         DeactivateAll();
         // DeactivateAll hides the anchor. The checkpoint pop-up shows it again after a delay of
         // about one frame.
-        Invoke("CloseMedalPanelNextFrame", Time.deltaTime * 1);
+        Invoke("CloseMedalPanelNextFrame", Time.deltaTime);
     }
 
     void CloseMedalPanelNextFrame()
@@ -81,7 +80,7 @@ public class PopUpManager : MonoBehaviour
 	{
         instance.gainedAmountText.text = "+" + PlayerData.GainCoins(MasterFlow.currentLevel);
         instance.popUpAnchor.SetActive(true);
-        instance.popUpCheckpoint.gameObject.SetActive(true);
+        instance.popUpCheckpoint.SetActive(true);
 	}
 
     public void NextLevel()
@@ -104,7 +103,7 @@ public class PopUpManager : MonoBehaviour
         instance.popUpAnchor.SetActive(true);
         instance.popUpLose.SetActive(true);
         // Only one continue button is shown: revive while revives remain, otherwise coins.
-        instance.payRevive.gameObject.SetActive(PlayerData.GetPlayerRevives() <= 0 ? false : true);
+        instance.payRevive.gameObject.SetActive(PlayerData.GetPlayerRevives() > 0);
         instance.payCoins.gameObject.SetActive(!instance.payRevive.gameObject.activeSelf);
         if (PlayerData.GetPlayerCoins() - PlayerData.PayCoins(PlayerData.GetMaxLevel()) < 0)
         {
