@@ -46,10 +46,10 @@ public class JuicedButton : MonoBehaviour
 
     private float Anim(float t, float total)
     {
-        float a = t / total;
-        float b = Mathf.Cos(Mathf.PI * a) * 0.25f;
+        float progress = t / total;
+        float wave = Mathf.Cos(Mathf.PI * progress) * 0.25f;
         // Scale factor is 0.75 + |0.25·cos(π·t/total)|: 1 at the start, 0.75 halfway (cos 0), back
         // to 1 at the end.
-        return 0.75f + Mathf.Abs(b);
+        return 0.75f + Mathf.Abs(wave);
     }
 }

@@ -99,5 +99,4 @@ public class LineRendererBezier : MonoBehaviour
         }
         generateMap = false;
     }
-
 }

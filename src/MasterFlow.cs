@@ -403,8 +403,8 @@ public class MasterFlow : MonoBehaviour {
 		instance.fromStoreButton.gameObject.SetActive(sceneToBeLoaded == sceneMenuMasterList[MenuScene.Store]);
 
         instance.audioModeButton.gameObject.SetActive((sceneToBeLoaded == sceneMenuMasterList[MenuScene.Map] || sceneToBeLoaded == sceneMenuMasterList[MenuScene.Store]));
-        instance.coinsLabel.text = PlayerData.GetPlayerCoins().ToString("000") + string.Empty;
-        instance.revivesLabel.text = PlayerData.GetPlayerRevives() + string.Empty;
+        instance.coinsLabel.text = PlayerData.GetPlayerCoins().ToString("000");
+        instance.revivesLabel.text = PlayerData.GetPlayerRevives().ToString();
         instance.reviveIcon.sprite = (PlayerData.GetPlayerRevives() == 0 ? instance.disabledRevives : instance.enabledRevives); 
 
         // Clears static level state left by the previous scene, so a new level starts empty. These

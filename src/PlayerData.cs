@@ -305,7 +305,7 @@ public class PlayerData : MonoBehaviour
 	public static void SetBool(string key, bool value)
 	{
 		// Bools are stored as 1 or 0.
-		PlayerPrefs.SetInt(key, value == true ? 1 : 0);
+		PlayerPrefs.SetInt(key, value ? 1 : 0);
 	}
 	public static void SetFloat(string key, float value)
 	{

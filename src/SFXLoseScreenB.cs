@@ -23,8 +23,7 @@ public class SFXLoseScreenB : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		AvatarCharacter.CharacterState state = AvatarCharacter.CharacterState.Dead;
-		AvatarCharacter.SetStateImediately(state);
+		AvatarCharacter.SetStateImediately(AvatarCharacter.CharacterState.Dead);
 	}
 	
 	// Update is called once per frame

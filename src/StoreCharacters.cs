@@ -61,7 +61,7 @@ public class StoreCharacters : MonoBehaviour
         // Width is computed before the placeholders are added. Six characters give idx = 7 and a
         // width of 720.
         contentRectTransform.sizeDelta = new Vector2(distantceBetweenChar * (idx + 2), contentRectTransform.sizeDelta.y);
-        slider.sizeDelta = new Vector2(contentRectTransform.sizeDelta.x, contentRectTransform.sizeDelta.y);
+        slider.sizeDelta = contentRectTransform.sizeDelta;
         contentRectTransform.anchoredPosition = Vector3.zero;
         slider.anchoredPosition = contentRectTransform.anchoredPosition;
 
@@ -118,10 +118,10 @@ public class StoreCharacters : MonoBehaviour
         foreach (Transform anchor in characterAnchors)
         {
             // Scale depends on the anchor's on-screen distance from the centre.
-            anchor.transform.localScale = Vector3.Lerp(anchor.transform.localScale, Vector3.one * CharacterScaleRatio(Camera.main.WorldToScreenPoint(anchor.position).x), Time.deltaTime * 15);
+            anchor.localScale = Vector3.Lerp(anchor.localScale, Vector3.one * CharacterScaleRatio(Camera.main.WorldToScreenPoint(anchor.position).x), Time.deltaTime * 15);
 
             // Any anchor above 0.8 takes focus. If several qualify, the last one in order wins.
-            if (anchor.transform.localScale.x > 0.8f)
+            if (anchor.localScale.x > 0.8f)
             {
                 // The sibling index is used as the manifest index, so anchors must follow manifest
                 // order.
@@ -145,7 +145,7 @@ public class StoreCharacters : MonoBehaviour
         }
         foreach (Transform anchor in incognitoAnchors)
         {
-            anchor.transform.localScale = Vector3.Lerp(anchor.transform.localScale, Vector3.one * CharacterScaleRatio(Camera.main.WorldToScreenPoint(anchor.position).x), Time.deltaTime * 10);
+            anchor.localScale = Vector3.Lerp(anchor.localScale, Vector3.one * CharacterScaleRatio(Camera.main.WorldToScreenPoint(anchor.position).x), Time.deltaTime * 10);
         }
 
         // Snaps to whole slots offset by 1.1. A slider x of -170 gives ceil(-2.125) = -2, so the
@@ -182,8 +182,7 @@ public class StoreCharacters : MonoBehaviour
     /// </summary>
     float DistanceToXCenter(float pixels)
     {
-        float width = Screen.width;
-        pixels /= width;
+        pixels /= Screen.width;
         pixels = Mathf.Clamp(pixels, 0, 1);
 
         return Mathf.Abs(pixels - 0.5f) * 2;
