@@ -32,8 +32,8 @@ public class CurrencyText : MonoBehaviour
 	float GetIconOffset(float characterCount)
 	{
 		// The icon offset is linear in character count, with 1 character giving icon1 and 10
-		// giving icon10. For example, icon1 = 10 and icon10 = 40 give intercept ≈ 6.67 and slope ≈
-		// 3.33.
+		// giving icon10. For example, icon1 = 10 and icon10 = 40 give intercept ≈ 6.67 and
+		// slope ≈ 3.33.
 		float intercept = ((deltaPerCharacter_icon10/10) - (deltaPerCharacter_icon1/1)) / (-9.0f/10) ;
 		float slope = deltaPerCharacter_icon1 - intercept;
 		return (characterCount * slope) + intercept;
